@@ -128,7 +128,7 @@ public class CGame : MonoBehaviour
 	public void SetHScore()
 	{
 		int H = 0;
-		for (int i = 0; i < MAX_LEVELS; i++)
+		for (int i = 1; i <= MAX_LEVELS; i++)
 		{
 			// Level i's stars live at byte i + 3, so level 1 maps to byte 4, the first entry after
 			// the four header bytes.
