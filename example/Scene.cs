@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class Scene
 {
-	public const int TILE_KINDS = 10;
+	const int TILE_KINDS = 10;
 
 	public static Camera Build(string dataPath, int width, int height)
 	{
