@@ -82,6 +82,7 @@ public class CMenu : MonoBehaviour
 	/// </summary>
 	public void InitLevelsIcon(int count)
 	{
+		CGame pGame = GetGame();
 		int pageSize = PAGE_COLUMNS * PAGE_ROWS;
 		pIcons = new GameObject[count];
 		for (int i = 0; i < count; i++)
@@ -89,9 +90,9 @@ public class CMenu : MonoBehaviour
 			int place = i % pageSize;
 			Vector3 pos = new Vector3((place % PAGE_COLUMNS - (PAGE_COLUMNS - 1) / 2f) * ICON_STEP_X, ICON_TOP - (place / PAGE_COLUMNS) * ICON_STEP_Y, 0);
 			pIcons[i] = Instantiate(pIconPrefab, gameObject.transform);
-			pIcons[i].GetComponent<CIcon>().Init(pos, i + 1, i + 1, GetIconState(i + 1), GetGame().GetStars(i + 1));
+			pIcons[i].GetComponent<CIcon>().Init(pos, i + 1, i + 1, GetIconState(i + 1), pGame.GetStars(i + 1));
 		}
-		Show();
+		ShowActualPage();
 	}
 
 	/// <summary>
@@ -106,8 +107,13 @@ public class CMenu : MonoBehaviour
 			pIcons[i].GetComponent<CIcon>().SetState(GetIconState(i + 1));
 			pIcons[i].GetComponent<CIcon>().SetStars(pGame.GetStars(i + 1));
 		}
+		ShowActualPage();
+	}
+
+	void ShowActualPage()
+	{
 		pButtons[1].SetActive(pBoard.GetComponent<CBoard>().IsPlaying());
-		ShowPage((pGame.GetActualLevelID() - 1) / (PAGE_COLUMNS * PAGE_ROWS));
+		ShowPage((GetGame().GetActualLevelID() - 1) / (PAGE_COLUMNS * PAGE_ROWS));
 	}
 
 	void ShowPage(int page)
