@@ -486,8 +486,8 @@ public class CGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps only the best result: a lower star count never overwrites a higher one, and -1 maps to
-    /// 0xff, meaning "unplayed".
+    /// Keeps only the best result: a lower star count never overwrites a higher one, and -1
+    /// ("unplayed", stored as 0xff) never overwrites a stored count.
     /// </summary>
     public void SetStars(int levelID, int stars)
     {
@@ -496,7 +496,7 @@ public class CGame : MonoBehaviour
 		int prev_stars=pLevelData[levelID + 3];
 		if (prev_stars == 0xff)
 			prev_stars = -1;
-		if (stars > prev_stars)
+		if ((stars != 0xff) && (stars > prev_stars))
 			pLevelData[levelID + 3] = (byte)stars;
 
         SaveLevelData();

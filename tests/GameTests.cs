@@ -283,5 +283,7 @@ public class ScoreTests
 		game.SetStars(game.GetMaxLevel(), 2);
 		game.SetHScore();
 		Assert.Equal(5, game.GetHScore());
+		game.SetStars(1, -1);
+		Assert.Equal(3, game.GetStars(1));
 	}
 }
