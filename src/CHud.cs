@@ -52,16 +52,16 @@ public class CHud : MonoBehaviour
 	public void SetLevelID(int levelID)
 	{
 		int t = levelID;
-		int num = 0;
-		int num2 = 100;
+		int digit = 0;
+		int divisor = 100;
 		for (int i = 0; i < 3; i++)
 		{
-			num = t / num2;
-			if ((num >= 0) && (num < 10))
-				pLevelNumbers[i].GetComponent<SpriteRenderer>().sprite = pDigitsSprite[num];
+			digit = t / divisor;
+			if ((digit >= 0) && (digit < 10))
+				pLevelNumbers[i].GetComponent<SpriteRenderer>().sprite = pDigitsSprite[digit];
 
-			t -= num * num2;
-			num2 /= 10;
+			t -= digit * divisor;
+			divisor /= 10;
 		}
 	}
 

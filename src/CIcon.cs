@@ -56,16 +56,16 @@ public class CIcon : MonoBehaviour
 
 		// Set level number
 		int t = levelID;
-		int num = 0;
-		int num2 = 100;
+		int digit = 0;
+		int divisor = 100;
 		for (int i = 0; i < 3; i++)
 		{
-			num = t / num2;
-			if ((num >= 0) && (num < 10))
-				pNumbers[i].GetComponent<SpriteRenderer>().sprite = pNumbersSprite[num];
+			digit = t / divisor;
+			if ((digit >= 0) && (digit < 10))
+				pNumbers[i].GetComponent<SpriteRenderer>().sprite = pNumbersSprite[digit];
 
-			t -= num * num2;
-			num2 /= 10;
+			t -= digit * divisor;
+			divisor /= 10;
 		}
 
         SetStars(stars);
