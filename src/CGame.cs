@@ -127,16 +127,15 @@ public class CGame : MonoBehaviour
 	/// </summary>
 	public void SetHScore()
 	{
-		int H = 0;
+		iHScore = 0;
 		for (int i = 1; i <= MAX_LEVELS; i++)
 		{
 			// Level i's stars live at byte i + 3, so level 1 maps to byte 4, the first entry after
 			// the four header bytes.
 			if ((pLevelData[i + 3] > 0) && (pLevelData[i + 3] <= 3))
-				H += pLevelData[i + 3];
+				iHScore += pLevelData[i + 3];
 		}
 
-		iHScore = H;
 		SaveSettings();
 	}
 
@@ -477,8 +476,7 @@ public class CGame : MonoBehaviour
     /// </summary>
     public int GetStars(int levelID)
     {
-        int stars=-1;
-		stars = pLevelData[levelID + 3];
+        int stars = pLevelData[levelID + 3];
 		if (stars == 0xff)
 		    stars = -1;
 
@@ -524,16 +522,12 @@ public class CGame : MonoBehaviour
     }
     string GetSettingsPath()
     {
-        String pPath = Application.persistentDataPath;
-        pPath += settingsName;
-        return pPath;
+        return Application.persistentDataPath + settingsName;
     }
     
     string GetLevelPath()
     {
-        String pPath = Application.persistentDataPath;
-        pPath += levelName;
-        return pPath;
+        return Application.persistentDataPath + levelName;
     }
 
 
@@ -561,9 +555,7 @@ public class CGame : MonoBehaviour
 			  
 			// The current level is stored little-endian in bytes 0 and 1; e.g. bytes 44, 1 give 44
 			// + 1*256 = 300.
-			int t = (int)pLevelData[0];
-			int s = (int)pLevelData[1];
-			iActualLevelID = t + s * 256;
+			iActualLevelID = pLevelData[0] + pLevelData[1] * 256;
 
 			// Rewriting right after loading lets the file adopt the current buffer length.
 			SaveLevelData();
@@ -573,9 +565,8 @@ public class CGame : MonoBehaviour
 	public void SaveLevelData()
 	{
 		int t = 0;
-		int s = 0;
+		int s = iActualLevelID / 256;
 
-		s = (int)(iActualLevelID / 256);
 		t = iActualLevelID - t*256;
 
 		pLevelData[0] = (byte)t;
