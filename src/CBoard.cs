@@ -176,7 +176,7 @@ public class CBoard : MonoBehaviour
 	public void BackToMain()
 	{
 		pInGame.GetComponent<CInGame>().BackToMain();
-		GetGame().SetState(0); //STATE_MAIN_MENU
+		GetGame().SetState(CGame.STATE_MAIN_MENU);
 		pInGame.SetActive(false);
 	}
 

@@ -10,8 +10,8 @@ public class CGame : MonoBehaviour
 {
 	public Camera cam;
 
-	static int STATE_MAIN_MENU = 0;
-	static int STATE_IN_GAME = 2;
+	public const int STATE_MAIN_MENU = 0;
+	const int STATE_IN_GAME = 2;
 
 	int iState;
 
@@ -428,12 +428,12 @@ public class CGame : MonoBehaviour
                 isKey = true;
                 switch(iState)
                 {
-                case 0: //STATE_MAIN_MENU
+                case STATE_MAIN_MENU:
                     Application.Quit();
                     break;
                 case 1:
                     break;
-                case 2: //STATE_IN_GAME
+                case STATE_IN_GAME:
                 {
                     GameObject pBoard = GameObject.FindGameObjectWithTag("Board");
                     pBoard.GetComponent<CBoard>().BackToMain();

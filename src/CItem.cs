@@ -9,10 +9,10 @@ public class CItem : MonoBehaviour
 	static int BASIC_ORDER = 6;
 	static int SHADOW_ORDER = 5;
 	static float TAP_OFFSET = 0.5f;
-	static int BIG_VIEW = 1;
-	static int SELECTED_VIEW = 2;
-	static int SHADOW_VIEW = 3;
-	static int SMALL_VIEW = 0;
+	const int BIG_VIEW = 1;
+	const int SELECTED_VIEW = 2;
+	const int SHADOW_VIEW = 3;
+	const int SMALL_VIEW = 0;
 
 
 	public AudioClip click;
@@ -161,7 +161,7 @@ public class CItem : MonoBehaviour
 		float y2 = 0;
 		switch (iState)
 		{
-		    case 0: //SMALL_VIEW
+		    case SMALL_VIEW:
 				x2 = smallSize.x;
 				y2 = smallSize.y;
 				break;
@@ -189,19 +189,19 @@ public class CItem : MonoBehaviour
 
 		switch (iState)
 		{
-		    case 0: //SMALL_VIEW
+		    case SMALL_VIEW:
 				image = pSmallSprites[iSpriteID];
 				sortingOrder = BASIC_ORDER;
 				break;
-			case 1: //BIG_VIEW:
+			case BIG_VIEW:
 				image = pBigSprites[iSpriteID];
 				sortingOrder = BASIC_ORDER;
 				break;
-			case 2: //SELECTED_VIEW:
+			case SELECTED_VIEW:
 				image = pBigSprites[iSpriteID];
 				sortingOrder = TAPPED_ORDER;
 				break;
-			case 3://SHADOW_VIEW:
+			case SHADOW_VIEW:
 				image = pShadowSprite[iSpriteID];
 				sortingOrder = SHADOW_ORDER;
 				break;
