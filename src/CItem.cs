@@ -157,21 +157,21 @@ public class CItem : MonoBehaviour
 		Vector3 localPosition = gameObject.transform.localPosition;
 		float x = localPosition.x;
 		float y = localPosition.y;
-		float x2 = 0;
-		float y2 = 0;
+		float width = 0;
+		float height = 0;
 		switch (iState)
 		{
 		    case SMALL_VIEW:
-				x2 = smallSize.x;
-				y2 = smallSize.y;
+				width = smallSize.x;
+				height = smallSize.y;
 				break;
 			default:
-				x2 = bigSize.x;
-				y2 = bigSize.y;
+				width = bigSize.x;
+				height = bigSize.y;
 				break;
 		}
 
-		if ((((x - ((x2) / 2f)) <= wp.x) && (wp.x <= (x + ((x2) / 2f)))) && (((y + ((y2) / 2f)) >= wp.y) && (wp.y >= (y - ((y2) / 2f)))))
+		if ((x - width / 2f <= wp.x) && (wp.x <= x + width / 2f) && (y + height / 2f >= wp.y) && (wp.y >= y - height / 2f))
 		{
 			return true;
 		}
